@@ -749,7 +749,7 @@ namespace MelmeVia
                     AddTag(oSelectedTagGroupNode,
                         MelmeVia.Properties.Resources.NewTagDefaultName + " " + iTagNumber,
                         aoAttributes[TAG_DATA_SOURCE_COLUMNE_NO],
-                        GetNextFreeAddress(aoAttributes[TAG_PATH_COLUMNE_NO], aoAttributes[TAG_DATA_SOURCE_COLUMNE_NO]),
+                        GetNextFreeAddress(aoAttributes[TAG_PATH_COLUMNE_NO], aoAttributes[TAG_DATA_SOURCE_COLUMNE_NO], oSelectedTagGroupNode),
                         aoAttributes[TAG_DATA_TYPE_COLUMNE_NO],
                         aoAttributes[TAG_ACCESS_RIGHTS_COLUMNE_NO],
                         aoAttributes[TAG_SWAP_COLUMNE_NO],
@@ -961,12 +961,12 @@ namespace MelmeVia
                             if (IsNameUnique(oTagText, oTagConfigNavigator) == "")
                             {
                                 // Field 2 is the data source and field 3 the address. The address
-                                // is moved past those already used by that source in the selected
-                                // group.
+                                // is moved past those already used by that source in the group the
+                                // tag is added to.
                                 AddTag(((IHasXmlNode)oTagConfigNavigator).GetNode(),
                                     oTagText,
                                     aoSplittedTags[2], // Tag attributes
-                                    GetNextFreeAddress(aoSplittedTags[3], aoSplittedTags[2]),
+                                    GetNextFreeAddress(aoSplittedTags[3], aoSplittedTags[2], ((IHasXmlNode)oTagConfigNavigator).GetNode()),
                                     aoSplittedTags[4],
                                     aoSplittedTags[5],
                                     aoSplittedTags[6],
@@ -1783,11 +1783,11 @@ namespace MelmeVia
 
         /// <summary>
         /// Returns oBaseAddressString with its offset moved past every address already used in the
-        /// same area by tags of oDataSource in the selected group. The area's size limit is the
+        /// same area by tags of oDataSource in oTagGroup. The area's size limit is the
         /// source's InIOLength for Q and OutIOLength for any other area. A missing or non-numeric
         /// length counts as 0.
         /// </summary>
-        private string GetNextFreeAddress(string oBaseAddressString, string oDataSource)
+        private string GetNextFreeAddress(string oBaseAddressString, string oDataSource, XmlNode oTagGroup)
         {
             int iMaxAdress;
             int iLastAddressInUse = -1;
@@ -1807,12 +1807,7 @@ namespace MelmeVia
                 iMaxAdress = 0;
             }
 
-            XmlNode oTreeNode = null;
-            if (this.m_oConfigTree.SelectedNode != null)
-            {
-                oTreeNode = (XmlNode)m_oConfigTree.SelectedNode.Tag;
-            }
-            XPathNodeIterator oIter = oTreeNode.CreateNavigator().SelectChildren(TAG, "");
+            XPathNodeIterator oIter = oTagGroup.CreateNavigator().SelectChildren(TAG, "");
             // Iterate through tags, find tags with matching data source and higher path address
             foreach (XPathNavigator oTag in oIter)
             {
@@ -2199,13 +2194,16 @@ namespace MelmeVia
         /// </summary>
         private void OpenConfigFile(string oFileName)
         {
-            this.m_oConfigXmlDoc.Load(oFileName);
+            // Loaded aside, so a rejected file leaves the current configuration in place.
+            XmlDocument oConfigXmlDoc = new XmlDocument();
+            oConfigXmlDoc.Load(oFileName);
             // Check if it is a valid project setting xml file
-            XPathNavigator oNavigator = this.m_oConfigXmlDoc.CreateNavigator();
+            XPathNavigator oNavigator = oConfigXmlDoc.CreateNavigator();
             oNavigator.MoveToRoot();
             // The file is rejected unless it has the EvvedexOPC root element.
             if (oNavigator.MoveToFollowing("EvvedexOPC", "") == false)
                 throw new ArgumentException("Not a valid Evvedex OPC Server config file.");
+            this.m_oConfigXmlDoc = oConfigXmlDoc;
 
             if (oNavigator.MoveToFollowing("TagConfig", "") == false)
             {
@@ -2396,8 +2394,7 @@ namespace MelmeVia
                         else if (oNavigator.Name == "TagConfig")
                         {
                             oTreeNode = m_oConfigTree.Nodes[1];
-                            if (oPath == SERVER_NAMESPACE)
-                                oTreeNode.Tag = ((IHasXmlNode)oNavigator).GetNode();
+                            oTreeNode.Tag = ((IHasXmlNode)oNavigator).GetNode();
                             // Find first tag node
                             fNodeFound = oNavigator.MoveToFirstChild();
                             // Depth-first walk without recursion. oLastPath holds the group names
