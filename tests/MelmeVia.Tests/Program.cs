@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
@@ -20,6 +22,35 @@ namespace MelmeVia.Tests
         public static readonly string WorkingFile = Path.Combine(DataFolder, "EvvedexOPC.xml");
         public static readonly string TempFolder = Path.Combine(Path.GetTempPath(), "MelmeVia.Tests");
 
+        /// <summary>
+        /// A project with two data sources, nested groups and tags.
+        /// </summary>
+        public const string PROJECT = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<EvvedexOPC>
+  <SourceConfig>
+    <DataSource Name=""Press"" Description=""Press line"" Enabled=""1"" SourceType=""ABSIO"" SourceTypeName=""ABS IO"" TransportPathID=""1"" InIOLength=""16"" OutIOLength=""8"" />
+    <DataSource Name=""Oven"" Description="""" Enabled=""0"" SourceType=""ABSIO"" SourceTypeName=""ABS IO"" TransportPathID=""2"" InIOLength=""32"" OutIOLength=""32"" />
+  </SourceConfig>
+  <TagConfig>
+    <TagGroup Name=""Line1"">
+      <Tag Name=""Pump"" DataSource=""Press"" Path=""QB005"" DataType=""UI1"" AccessRights=""RW"" Swap=""Off"" Expression="""" OfflineAction=""Continue"" />
+      <TagGroup Name=""Motors"">
+        <Tag Name=""Speed"" DataSource=""Press"" Path=""QW010"" DataType=""UI2"" AccessRights=""RW"" Swap=""Byte"" Expression=""ScaleLinear(0,0,0,4095,100,1)"" OfflineAction=""Freeze"" />
+        <Tag Name=""Temp"" DataSource=""Oven"" Path=""IW002"" DataType=""I2"" AccessRights=""R"" Swap=""Off"" Expression="""" OfflineAction=""Clear to zero"" />
+      </TagGroup>
+    </TagGroup>
+    <Tag Name=""Alarm"" DataSource=""Oven"" Path=""I000_3"" DataType=""BOOL"" AccessRights=""R"" Swap=""Off"" Expression="""" OfflineAction=""Continue"" />
+  </TagConfig>
+</EvvedexOPC>
+";
+
+        /// <summary>
+        /// Texts of the modal dialogs that the watchdog had to close: a test that reaches one fails
+        /// instead of blocking the run.
+        /// </summary>
+        public static readonly List<string> UnexpectedDialogs = new List<string>();
+        private static System.Windows.Forms.Timer s_oDialogWatchdog;
+
         public static void Reset()
         {
             Directory.CreateDirectory(DataFolder);
@@ -32,6 +63,36 @@ namespace MelmeVia.Tests
             if (Directory.Exists(TempFolder))
                 Directory.Delete(TempFolder, true);
             Directory.CreateDirectory(TempFolder);
+            UnexpectedDialogs.Clear();
+            if (s_oDialogWatchdog == null)
+            {
+                s_oDialogWatchdog = new System.Windows.Forms.Timer();
+                s_oDialogWatchdog.Interval = 500;
+                s_oDialogWatchdog.Tick += new EventHandler(DialogWatchdog_Tick);
+                s_oDialogWatchdog.Start();
+            }
+        }
+
+        private static void DialogWatchdog_Tick(object sender, EventArgs e)
+        {
+            foreach (Form oForm in new List<Form>(Application.OpenForms.Cast<Form>()))
+            {
+                if (oForm.Modal)
+                {
+                    string oText = oForm.Text;
+                    foreach (Control oControl in oForm.Controls)
+                        oText += " " + oControl.Text;
+                    UnexpectedDialogs.Add(oText);
+                    oForm.Close();
+                }
+            }
+        }
+
+        public static string WriteFile(string oName, string oContent)
+        {
+            string oPath = Path.Combine(TempFolder, oName);
+            File.WriteAllText(oPath, oContent);
+            return oPath;
         }
 
         /// <summary>
@@ -61,6 +122,7 @@ namespace MelmeVia.Tests
             Get<ToolStripMenuItem>(oMainForm, "m_oSaveMenuItem").Enabled = false;
             oMainForm.Close();
             oMainForm.Dispose();
+            NUnit.Framework.CollectionAssert.IsEmpty(UnexpectedDialogs);
         }
 
         public static object Call(object oTarget, string oName, params object[] aoArguments)
