@@ -421,7 +421,7 @@ namespace MelmeVia
                 // Byte address: a single offset may be at most 2047, so "QB2047" passes and
                 // "QB2048" fails. With a count, offset + count must be at most 2048, so "QB2040_8"
                 // passes and "QB2040_9" fails. The BSTR test keeps "QBSTR..." out of this branch.
-                if ((oAddress[1] == 'B') && (oAddress.Substring(1, 4) != DATA_TYPE_BSTR))
+                if ((oAddress[1] == 'B') && !oAddress.Substring(1).StartsWith(DATA_TYPE_BSTR))
                 {
                     if (oAddress.IndexOf('_') > -1)
                     {
