@@ -951,7 +951,6 @@ namespace CustomListView
                 ListViewCombo textbox = new ListViewCombo(row, col, location, new Point(hpos,vpos), data);
 
                 textbox.Visible = false;
-                this.Controls.Add(textbox);
                 // CollapsedHeight must be set before Size, because OnSizeChanged uses it to size
                 // the drop-down button and place the list.
                 textbox.CollapsedHeight = sz.Height;
@@ -965,6 +964,9 @@ namespace CustomListView
                 // the catch below and no editor is shown.
                 textbox.Text = Items[row].SubItems[col].Text;
                 textbox.Show();
+                // Added once shown: Mono stacks a child above the list's own item window only
+                // when it is added with a visible window.
+                this.Controls.Add(textbox);
             }
             catch (ArgumentOutOfRangeException){}
         }
@@ -995,7 +997,6 @@ namespace CustomListView
 
                 ListViewTextBox textbox = new ListViewTextBox(row, col, location, new Point(hpos,vpos));
                 textbox.Visible = false;
-                this.Controls.Add(textbox);
 
                 textbox.Leave += new EventHandler(TextBox_Leave);
                 textbox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
@@ -1004,6 +1005,8 @@ namespace CustomListView
                 textbox.Size = sz;
                 textbox.Text = Items[row].SubItems[col].Text;
                 textbox.Show();
+                // Added once shown, as in ShowComboBox.
+                this.Controls.Add(textbox);
             }
             catch (ArgumentOutOfRangeException) {}
         }
@@ -1034,11 +1037,10 @@ namespace CustomListView
 
                 ListViewButton button = new ListViewButton(row, col, location, new Point(hpos,vpos));
                 button.Visible = false;
-                // The text is cleared before the control is added and is filled from the subitem
-                // only after the size is set.
+                // The text is cleared first and is filled from the subitem only after the size is
+                // set.
                 button.Text = "";
                 button.m_ButtonAction = oButtonAction;
-                this.Controls.Add(button);
 
                 // A text change from the browse button goes through the same commit path as
                 // leaving the cell.
@@ -1051,6 +1053,8 @@ namespace CustomListView
                 button.Location = location;
                 button.Text = Items[row].SubItems[col].Text;
                 button.Show();
+                // Added once shown, as in ShowComboBox.
+                this.Controls.Add(button);
             }
             catch (ArgumentOutOfRangeException) { }
         }
