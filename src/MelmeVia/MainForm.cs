@@ -1175,10 +1175,12 @@ namespace MelmeVia
 
         /// <summary>
         /// Committed edits are already in the working file, so reloading it drops only the
-        /// uncommitted copy.
+        /// uncommitted copy. The pending flag is cleared first, so the tree rebuild does not offer
+        /// to apply what is being dropped.
         /// </summary>
         private void CancelDataSourceButton_Click(object sender, EventArgs e)
         {
+            m_oApplyDataSourceButton.Enabled = false;
             m_oConfigXmlDoc.Load(m_oConfigXmlFileName);
             RefreshForm(true, true);
         }
@@ -3230,6 +3232,9 @@ namespace MelmeVia
             }
             while (oNavigator.MoveToNext());
             RefreshSourceParameterList();
+            // A new type is a pending edit. The combo's TextChanged says so on Windows, but Mono's
+            // ComboBox raises no TextChanged for a choice from the list.
+            m_oApplyDataSourceButton.Enabled = true;
         }
 
         private void WriteValueMenuItem_Click(object sender, EventArgs e)
