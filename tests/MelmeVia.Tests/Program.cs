@@ -115,11 +115,12 @@ namespace MelmeVia.Tests
         }
 
         /// <summary>
-        /// Closes without the save question: the project counts as saved.
+        /// Closes without the apply and save questions: nothing is pending.
         /// </summary>
         public static void Close(MainForm oMainForm)
         {
             Get<ToolStripMenuItem>(oMainForm, "m_oSaveMenuItem").Enabled = false;
+            Get<Button>(oMainForm, "m_oApplyDataSourceButton").Enabled = false;
             oMainForm.Close();
             oMainForm.Dispose();
             NUnit.Framework.CollectionAssert.IsEmpty(UnexpectedDialogs);
