@@ -23,12 +23,12 @@ namespace MelmeVia
             InitializeComponent();
 
             Assembly oAssembly = Assembly.GetExecutingAssembly();
-            this.Text = "About " + Application.ProductName;
-            this.m_oProductNameLabel.Text = Application.ProductName;
+            this.m_oProductNameLabel.Text = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(oAssembly, typeof(AssemblyProductAttribute))).Product;
+            this.Text = "About " + this.m_oProductNameLabel.Text;
             this.m_oVersionLabel.Text = "Version " + oAssembly.GetName().Version.ToString();
-            this.m_oCopyrightLabel.Text = ((AssemblyCopyrightAttribute)oAssembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false)[0]).Copyright;
-            this.m_oCompanyNameLabel.Text = Application.CompanyName;
-            this.m_oDescriptionTextBox.Text = ((AssemblyDescriptionAttribute)oAssembly.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false)[0]).Description;
+            this.m_oCopyrightLabel.Text = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(oAssembly, typeof(AssemblyCopyrightAttribute))).Copyright;
+            this.m_oCompanyNameLabel.Text = ((AssemblyCompanyAttribute)Attribute.GetCustomAttribute(oAssembly, typeof(AssemblyCompanyAttribute))).Company;
+            this.m_oDescriptionTextBox.Text = ((AssemblyDescriptionAttribute)Attribute.GetCustomAttribute(oAssembly, typeof(AssemblyDescriptionAttribute))).Description;
         }
 
         private void InitializeComponent()
