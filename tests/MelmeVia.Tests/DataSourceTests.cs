@@ -8,27 +8,10 @@ using NUnit.Framework;
 namespace MelmeVia.Tests
 {
     [TestFixture]
-    public class DataSourceTests
+    public class DataSourceTests : MainFormFixture
     {
-        private MainForm m_oMainForm;
-
-        [SetUp]
-        public void SetUp()
+        public DataSourceTests() : base(true)
         {
-            Program.Reset();
-            m_oMainForm = Program.Start();
-            Program.Call(m_oMainForm, "OpenConfigFile", Program.WriteFile("project.xml", Program.PROJECT));
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            Program.Close(m_oMainForm);
-        }
-
-        private TreeView Tree
-        {
-            get { return Program.Get<TreeView>(m_oMainForm, "m_oConfigTree"); }
         }
 
         private ListViewEx Parameters
@@ -39,19 +22,6 @@ namespace MelmeVia.Tests
         private Button Apply
         {
             get { return Program.Get<Button>(m_oMainForm, "m_oApplyDataSourceButton"); }
-        }
-
-        private static XmlDocument WorkingFile()
-        {
-            XmlDocument oDocument = new XmlDocument();
-            oDocument.Load(Program.WorkingFile);
-            return oDocument;
-        }
-
-        private void Select(TreeNode oNode)
-        {
-            Tree.SelectedNode = oNode;
-            Application.DoEvents();
         }
 
         private string ParameterRows()

@@ -6,7 +6,9 @@ using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using Microsoft.Win32;
+using NUnit.Framework;
 
 namespace MelmeVia.Tests
 {
@@ -178,6 +180,67 @@ namespace MelmeVia.Tests
         public static void SetStatic(Type oType, string oName, object oValue)
         {
             oType.GetField(oName, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, oValue);
+        }
+    }
+
+    /// <summary>
+    /// Each test starts on reset data files with the main window as Main builds it, after opening
+    /// the shared project when the fixture asks for it, and closes the window afterwards.
+    /// </summary>
+    public abstract class MainFormFixture
+    {
+        protected MainForm m_oMainForm;
+        private readonly bool m_fOpenProject;
+
+        protected MainFormFixture(bool fOpenProject)
+        {
+            m_fOpenProject = fOpenProject;
+        }
+
+        [SetUp]
+        public void StartMainForm()
+        {
+            Program.Reset();
+            m_oMainForm = Program.Start();
+            if (m_fOpenProject)
+                Program.Call(m_oMainForm, "OpenConfigFile", Program.WriteFile("project.xml", Program.PROJECT));
+        }
+
+        [TearDown]
+        public void CloseMainForm()
+        {
+            Program.Close(m_oMainForm);
+        }
+
+        protected TreeView Tree
+        {
+            get { return Program.Get<TreeView>(m_oMainForm, "m_oConfigTree"); }
+        }
+
+        protected XmlDocument Document
+        {
+            get { return Program.Get<XmlDocument>(m_oMainForm, "m_oConfigXmlDoc"); }
+        }
+
+        protected void Select(TreeNode oNode)
+        {
+            Tree.SelectedNode = oNode;
+            Application.DoEvents();
+        }
+
+        protected static XmlDocument WorkingFile()
+        {
+            XmlDocument oDocument = new XmlDocument();
+            oDocument.Load(Program.WorkingFile);
+            return oDocument;
+        }
+
+        protected static string[] Names(XmlNodeList oNodes)
+        {
+            string[] aoNames = new string[oNodes.Count];
+            for (int iCount = 0; iCount < oNodes.Count; iCount++)
+                aoNames[iCount] = oNodes[iCount].Attributes["Name"].Value;
+            return aoNames;
         }
     }
 }

@@ -7,33 +7,10 @@ using NUnit.Framework;
 namespace MelmeVia.Tests
 {
     [TestFixture]
-    public class ProjectFileTests
+    public class ProjectFileTests : MainFormFixture
     {
-        private MainForm m_oMainForm;
-
-        [SetUp]
-        public void SetUp()
+        public ProjectFileTests() : base(false)
         {
-            Program.Reset();
-            m_oMainForm = Program.Start();
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            Program.Close(m_oMainForm);
-        }
-
-        private TreeView Tree
-        {
-            get { return Program.Get<TreeView>(m_oMainForm, "m_oConfigTree"); }
-        }
-
-        private static XmlDocument WorkingFile()
-        {
-            XmlDocument oDocument = new XmlDocument();
-            oDocument.Load(Program.WorkingFile);
-            return oDocument;
         }
 
         private void Import(string oText)
@@ -210,14 +187,6 @@ namespace MelmeVia.Tests
             CollectionAssert.AreEqual(new string[] { "Top", "Top - Copy", "Top - Copy (2)" },
                 Names(oTagConfig.SelectNodes("Tag")));
             Assert.AreEqual("Pump", oTagConfig.SelectSingleNode("TagGroup[@Name='Line1 - Copy (2)']/Tag/@Name").Value);
-        }
-
-        private static string[] Names(XmlNodeList oNodes)
-        {
-            string[] aoNames = new string[oNodes.Count];
-            for (int iCount = 0; iCount < oNodes.Count; iCount++)
-                aoNames[iCount] = oNodes[iCount].Attributes["Name"].Value;
-            return aoNames;
         }
 
         [Test]

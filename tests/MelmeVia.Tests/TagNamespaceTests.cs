@@ -7,50 +7,15 @@ using NUnit.Framework;
 namespace MelmeVia.Tests
 {
     [TestFixture]
-    public class TagNamespaceTests
+    public class TagNamespaceTests : MainFormFixture
     {
-        private MainForm m_oMainForm;
-
-        [SetUp]
-        public void SetUp()
+        public TagNamespaceTests() : base(true)
         {
-            Program.Reset();
-            m_oMainForm = Program.Start();
-            Program.Call(m_oMainForm, "OpenConfigFile", Program.WriteFile("project.xml", Program.PROJECT));
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            Program.Close(m_oMainForm);
-        }
-
-        private TreeView Tree
-        {
-            get { return Program.Get<TreeView>(m_oMainForm, "m_oConfigTree"); }
         }
 
         private ListViewEx TagList
         {
             get { return Program.Get<ListViewEx>(m_oMainForm, "m_oTagList"); }
-        }
-
-        private XmlDocument Document
-        {
-            get { return Program.Get<XmlDocument>(m_oMainForm, "m_oConfigXmlDoc"); }
-        }
-
-        private static XmlDocument WorkingFile()
-        {
-            XmlDocument oDocument = new XmlDocument();
-            oDocument.Load(Program.WorkingFile);
-            return oDocument;
-        }
-
-        private void Select(TreeNode oNode)
-        {
-            Tree.SelectedNode = oNode;
-            Application.DoEvents();
         }
 
         [Test]
@@ -252,14 +217,6 @@ namespace MelmeVia.Tests
             Assert.AreEqual(3, oCopy.SelectNodes("Tag").Count);
             Assert.AreEqual("QW010", oCopy.SelectSingleNode("TagGroup[@Name='Motors']/Tag[@Name='Speed']/@Path").Value);
             Assert.IsNotNull(Tree.Nodes[1].Nodes["Line1 - Copy"].Nodes["Motors"]);
-        }
-
-        private static string[] Names(XmlNodeList oNodes)
-        {
-            string[] aoNames = new string[oNodes.Count];
-            for (int iCount = 0; iCount < oNodes.Count; iCount++)
-                aoNames[iCount] = oNodes[iCount].Attributes["Name"].Value;
-            return aoNames;
         }
 
         [Test]
