@@ -29,14 +29,13 @@ namespace Softing.OPCToolbox
 
     public enum EnumServerState
     {
-        RUNNING,
-        FAILED
+        RUNNING
     }
 
     public static class ResultCode
     {
-        public const int S_OK = 0;
-        public const int E_FAIL = unchecked((int)0x80004005);
+        internal const int S_OK = 0;
+        internal const int E_FAIL = unchecked((int)0x80004005);
 
         public static bool SUCCEEDED(int result)
         {
