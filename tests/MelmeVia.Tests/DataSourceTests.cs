@@ -32,11 +32,17 @@ namespace MelmeVia.Tests
             return oRows;
         }
 
-        private void UseAdvancedDataSources()
+        /// <summary>
+        /// With the advanced types listed, Oven is selected and given the advanced type.
+        /// </summary>
+        private void ChooseTheAdvancedTypeForOven()
         {
             File.WriteAllText(Path.Combine(Program.DataFolder, "EvvedexOPCOptions.xml"),
                 "<EvvedexOPCOptions><General><AdvancedDataSources>True</AdvancedDataSources></General></EvvedexOPCOptions>");
             Program.Call(m_oMainForm, "LoadDataSourceTypeFile");
+            Select(Tree.Nodes[0].Nodes["Oven"]);
+            Program.Get<ComboBox>(m_oMainForm, "m_oSourceTypeComboBox").SelectedItem = "ABS IO (advanced)";
+            Application.DoEvents();
         }
 
         [Test]
@@ -73,11 +79,7 @@ namespace MelmeVia.Tests
         [Test]
         public void ChangingTheTypeListsItsParametersWithDefaultsAndHiddenValues()
         {
-            UseAdvancedDataSources();
-            Select(Tree.Nodes[0].Nodes["Oven"]);
-
-            Program.Get<ComboBox>(m_oMainForm, "m_oSourceTypeComboBox").SelectedItem = "ABS IO (advanced)";
-            Application.DoEvents();
+            ChooseTheAdvancedTypeForOven();
 
             Assert.AreEqual("TransportPathID=0;InIOLength=32;OutIOLength=32;ByteOrder=Little endian;Watchdog=;", ParameterRows());
             XmlNode oCopy = Program.Get<XmlNode>(m_oMainForm, "m_oDataSourceXMLNode");
@@ -106,10 +108,7 @@ namespace MelmeVia.Tests
         [Test]
         public void AChoiceRelistsTheParametersOfTheChosenOption()
         {
-            UseAdvancedDataSources();
-            Select(Tree.Nodes[0].Nodes["Oven"]);
-            Program.Get<ComboBox>(m_oMainForm, "m_oSourceTypeComboBox").SelectedItem = "ABS IO (advanced)";
-            Application.DoEvents();
+            ChooseTheAdvancedTypeForOven();
 
             ItemChangedArgs oChoice = new ItemChangedArgs(4, 1);
             oChoice.Text = "On";

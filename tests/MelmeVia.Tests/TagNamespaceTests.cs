@@ -47,22 +47,13 @@ namespace MelmeVia.Tests
         [Test]
         public void IsNameUniqueTellsATagFromAGroupAmongTheChildren()
         {
-            XPathNavigatorTarget oTagConfig = new XPathNavigatorTarget(Document.SelectSingleNode("/EvvedexOPC/TagConfig"));
-            Assert.AreEqual("TagGroup", Program.Call(m_oMainForm, "IsNameUnique", "Line1", oTagConfig.Navigator));
-            Assert.AreEqual("Tag", Program.Call(m_oMainForm, "IsNameUnique", "Alarm", oTagConfig.Navigator));
-            Assert.AreEqual("", Program.Call(m_oMainForm, "IsNameUnique", "alarm", oTagConfig.Navigator));
+            System.Xml.XPath.XPathNavigator oTagConfig = Document.SelectSingleNode("/EvvedexOPC/TagConfig").CreateNavigator();
+            Assert.AreEqual("TagGroup", Program.Call(m_oMainForm, "IsNameUnique", "Line1", oTagConfig));
+            Assert.AreEqual("Tag", Program.Call(m_oMainForm, "IsNameUnique", "Alarm", oTagConfig));
+            Assert.AreEqual("", Program.Call(m_oMainForm, "IsNameUnique", "alarm", oTagConfig));
             // Only the children count, not deeper tags.
-            Assert.AreEqual("", Program.Call(m_oMainForm, "IsNameUnique", "Pump", oTagConfig.Navigator));
-            Assert.AreEqual("TagConfig", oTagConfig.Navigator.Name);
-        }
-
-        private class XPathNavigatorTarget
-        {
-            public readonly System.Xml.XPath.XPathNavigator Navigator;
-            public XPathNavigatorTarget(XmlNode oNode)
-            {
-                Navigator = oNode.CreateNavigator();
-            }
+            Assert.AreEqual("", Program.Call(m_oMainForm, "IsNameUnique", "Pump", oTagConfig));
+            Assert.AreEqual("TagConfig", oTagConfig.Name);
         }
 
         [Test]
