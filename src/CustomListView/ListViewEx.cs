@@ -252,6 +252,9 @@ namespace CustomListView
                     this.ShowInTaskbar = false;
 
                     this.BackColor = Color.Black;
+                    // Mono's ListBox takes its parent's back colour; the black frame would hide
+                    // the entries.
+                    List.BackColor = SystemColors.Window;
                 }
 
                 void ListBoxForm_SizeChanged(object sender, EventArgs e)
