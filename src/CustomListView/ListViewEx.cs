@@ -1216,6 +1216,16 @@ namespace CustomListView
             this.currentColumn = -1;
         }
 
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+
+            // As on Windows, a right click takes focus from an editor to the list, so the context
+            // menu that the editor turned off is turned back on before it opens.
+            if (e.Button == MouseButtons.Right)
+                this.Focus();
+        }
+
         protected override void OnNotifyMessage(Message m)
         {
             // This compares the message number with the cell-height constant and passes every

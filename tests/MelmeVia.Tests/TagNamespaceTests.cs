@@ -177,6 +177,23 @@ namespace MelmeVia.Tests
             Assert.IsNotNull(WorkingFile().SelectSingleNode("//TagGroup[@Name='Line1']/Tag[@Name='Valve']"));
         }
 
+        [Test]
+        public void ARightClickTakesFocusFromAnEditorAndTurnsTheContextMenuBackOn()
+        {
+            Select(Tree.Nodes[1].Nodes["Line1"]);
+            TagList.Items[0].Selected = true;
+            Application.DoEvents();
+            Editor(0).Focus();
+            Application.DoEvents();
+            Assert.IsFalse(TagList.ContextMenuStrip.Enabled);
+
+            Program.Call(TagList, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 700, 30, 0));
+            Application.DoEvents();
+
+            Assert.IsFalse(Editor(0).ContainsFocus);
+            Assert.IsTrue(TagList.ContextMenuStrip.Enabled);
+        }
+
         private ListViewEx.ListViewTextBox Editor(int iColumn)
         {
             foreach (Control oControl in TagList.Controls)
