@@ -89,6 +89,18 @@ namespace CustomListView
                 this.row = row;
                 this.col = col;
             }
+
+            // Keys for the same cell are equal, so registering a cell again replaces its entry.
+            public override bool Equals(object obj)
+            {
+                SubItem other = obj as SubItem;
+                return other != null && other.row == this.row && other.col == this.col;
+            }
+
+            public override int GetHashCode()
+            {
+                return this.row * 397 ^ this.col;
+            }
         }
 
         /// <summary>
@@ -326,6 +338,15 @@ namespace CustomListView
                 this.SetComboItems(data);
             }
 
+            protected override void Dispose(bool disposing)
+            {
+                // The drop-down list is a top-level form, not a child control, so it goes with
+                // its combo here.
+                if (disposing)
+                    this.ListBox.Dispose();
+                base.Dispose(disposing);
+            }
+
             void ListBox_Load(object sender, EventArgs e)
             {
                 // The two extra pixels leave room for the one-pixel black frame around the list.
@@ -432,7 +453,8 @@ namespace CustomListView
 
                 // Only the longest string by character count is measured, which can differ from
                 // the widest one when drawn.
-                return (int) (this.CreateGraphics().MeasureString(biggest, this.Font).Width);
+                using (Graphics g = this.CreateGraphics())
+                    return (int) (g.MeasureString(biggest, this.Font).Width);
             }
 
 
@@ -836,8 +858,8 @@ namespace CustomListView
         /// <param name="col">col</param>
         public void AddEditableCell(int row, int col)
         {
-            // SubItem keys are compared by reference, so a second call for the same cell adds
-            // another entry instead of replacing the first; a null value means a plain text box.
+            // A second call for the same cell replaces its entry; a null value means a plain text
+            // box.
             this.customCells[new SubItem(row, col)] = null;
         }
 
@@ -896,9 +918,10 @@ namespace CustomListView
         /// </summary>
         public void ClearAll()
         {
-            // Editors are removed before the items so no editor is left pointing at a row that no
+            // Editors are disposed before the items so no editor is left pointing at a row that no
             // longer exists.
-            this.Controls.Clear();              
+            while (this.Controls.Count > 0)
+                this.Controls[0].Dispose();
             this.Items.Clear();
             this.customCells.Clear();
         }
@@ -916,10 +939,10 @@ namespace CustomListView
             if (key != null)
                 this.customCells.Remove(key);
 
-            // The subitem is removed only when it exists, so a row with fewer subitems than col is
-            // left as it is.
+            // The subitem's text is cleared only when it exists, so a row with fewer subitems than
+            // col is left as it is; the later columns keep their places.
             if (this.Items[row].SubItems.Count > col)
-                this.Items[row].SubItems.RemoveAt(col);
+                this.Items[row].SubItems[col].Text = "";
         }
         
         private int selectedItemHeight = HACK_CELL_HEIGHT;
@@ -1142,17 +1165,14 @@ namespace CustomListView
                             // combo cell must be a StringCollection itself.
                             if (this.customCells[key].GetType().Name == "StringCollection")
                             {
-                                // The editor is found by its position in Controls, which assumes
-                                // one editor per column added in column order, starting at column
-                                // 0.
-                                ListViewCombo tb = (ListViewCombo)this.Controls[i];
+                                ListViewCombo tb = (ListViewCombo)GetEditControl(i);
                                 tb.SetComboItems((StringCollection)this.customCells[key]);
                                 tb.Text = item.SubItems[i].Text;
 
                             }
                             else
                             {
-                                ListViewButton tb = (ListViewButton)this.Controls[i];
+                                ListViewButton tb = (ListViewButton)GetEditControl(i);
                                 tb.m_ButtonAction = (ButtonAction)this.customCells[key];
                             }
                         }
@@ -1162,6 +1182,18 @@ namespace CustomListView
             {
                 Trace.WriteLine(ex.ToString());
             }
+        }
+
+        /// <summary>
+        /// The editor shown for a column of the selected row; columns without one are skipped in
+        /// Controls, so an editor's place there need not be its column.
+        /// </summary>
+        private ListViewEditControl GetEditControl(int col)
+        {
+            foreach (Control c in this.Controls)
+                if (((ListViewEditControl)c).col == col)
+                    return (ListViewEditControl)c;
+            return null;
         }
 
         private void UpdateCustomControlPositions()
@@ -1184,7 +1216,7 @@ namespace CustomListView
                     // The first column gets its full width; other columns lose one pixel, matching
                     // the sizing used when the editors were created.
                     Size sz = new Size(Columns[tb.col].Width - (tb.col == 0 ? 0 : 1), tb.Height);
-                    Point loc = new Point((tb.col == 0 ? 0 : subItem.left + 1), (subItem.top));
+                    Point loc = new Point((tb.col == 0 ? subItem.left : subItem.left + 1), (subItem.top));
 
                     tb.MoveOrigLocation(loc.X - tb.Location.X, loc.Y - tb.Location.Y);
                     tb.Location = loc; 
@@ -1194,6 +1226,7 @@ namespace CustomListView
 
         protected override void OnColumnWidthChanged(ColumnWidthChangedEventArgs e)
         {
+            base.OnColumnWidthChanged(e);
             this.UpdateCustomControlPositions();
         }
 
@@ -1204,6 +1237,7 @@ namespace CustomListView
         /// </summary>
         protected override void OnColumnWidthChanging(ColumnWidthChangingEventArgs e)
         {
+            base.OnColumnWidthChanging(e);
             this.UpdateCustomControlPositions();
         }
 
@@ -1243,11 +1277,12 @@ namespace CustomListView
         {
             base.OnSelectedIndexChanged(e);
 
-            // Any selection other than a single item removes all editors and returns focus to the
+            // Any selection other than a single item disposes all editors and returns focus to the
             // list.
             if (this.SelectedItems.Count != 1)
             {
-                this.Controls.Clear();
+                while (this.Controls.Count > 0)
+                    this.Controls[0].Dispose();
                 this.Focus();
                 return;
             }
@@ -1353,7 +1388,8 @@ namespace CustomListView
                   ca.Text = textbox.Text;
 
                   // fire the event
-                  this.ItemChanged(this, ca);
+                  if (this.ItemChanged != null)
+                      this.ItemChanged(this, ca);
 
                   // if the changes werent enduringly rejected, commit them to the subitem
                   if (! ca.CancelEdit)
@@ -1481,7 +1517,8 @@ namespace CustomListView
                   ca.Text = textbox.Text;
 
                   // fire the event
-                  this.ItemChanged(this, ca);
+                  if (this.ItemChanged != null)
+                      this.ItemChanged(this, ca);
 
                   // if the changes werent enduringly rejected, commit them to the subitem
                   if (! ca.CancelEdit)
