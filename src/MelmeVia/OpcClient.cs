@@ -19,6 +19,11 @@ namespace MelmeVia
         private DaSubscription m_daSubscription = null;
         private ExecutionOptions m_oExecutionOptions = null;
         /// <summary>
+        /// For the requests whose answer is read at once: an asynchronous request answers only
+        /// through its completion event and leaves its out values null.
+        /// </summary>
+        private ExecutionOptions m_oSyncExecutionOptions = null;
+        /// <summary>
         /// Static, so every OpcClient instance shares this one lock over the subscription and its
         /// item array.
         /// </summary>
@@ -149,7 +154,7 @@ namespace MelmeVia
         public void GetServerStatus(out string oServerState, out string oServerTime, out string oServerCPUUsage)
         {
             ServerStatus serverStatus;
-            m_daSession.GetStatus(out serverStatus, m_oExecutionOptions);
+            m_daSession.GetStatus(out serverStatus, m_oSyncExecutionOptions);
             if (null != serverStatus)
             {
                 oServerState = serverStatus.State.ToString();
@@ -187,6 +192,8 @@ namespace MelmeVia
                 // Every request made with these options carries context 0, so the callbacks cannot
                 // tell requests apart.
                 m_oExecutionOptions.ExecutionContext = 0;
+                m_oSyncExecutionOptions = new ExecutionOptions();
+                m_oSyncExecutionOptions.ExecutionType = EnumExecutionType.SYNCHRONOUS;
 
                 // Use the static parameters for the server location
                 m_daSession = new DaSession(
@@ -196,8 +203,8 @@ namespace MelmeVia
                 // Update rate of 1000 ms. Items are attached to this subscription later, one at a
                 // time, by AddItem.
                 m_daSubscription = new DaSubscription(1000, m_daSession);
-                // Status replies from GetServerStatus are also printed to the console by this
-                // static handler.
+                // Replies to asynchronous status requests are printed to the console by this static
+                // handler.
                 m_daSession.GetStatusCompleted += new GetStatusEventHandler(HandleGetServerStatus);
             }
             finally
@@ -220,11 +227,12 @@ namespace MelmeVia
         {
             aoValues = null;
             alResults = null;
-            // Checked before taking the lock.
-            if (null == m_aoSubscriptionItems) return false;
             m_SubscriptionMutex.WaitOne();
             try
             {
+                // Checked under the lock, so RemoveAllItems cannot empty the list between the
+                // check and the read.
+                if (null == m_aoSubscriptionItems) return false;
                 // when the subscription is not initialized - initialize it
                 if (EnumObjectState.DISCONNECTED == m_daSubscription.CurrentState)
                 {
@@ -235,7 +243,7 @@ namespace MelmeVia
                 else
                 {
                     // The max age passed here is always 1000; lMaxAge does not reach the read.
-                    m_daSubscription.Read(1000, m_aoSubscriptionItems, out aoValues, out alResults, m_oExecutionOptions);
+                    m_daSubscription.Read(1000, m_aoSubscriptionItems, out aoValues, out alResults, m_oSyncExecutionOptions);
                 }
             }
             catch (Exception)
@@ -291,7 +299,7 @@ namespace MelmeVia
                 }
                 if (null != m_aoSubscriptionItems)
                 {
-                    DaItem[] aoNewItems = new DaItem[m_aoSubscriptionItems.Length - 1];
+                    DaItem[] aoNewItems = new DaItem[m_aoSubscriptionItems.Length];
 
                     for (int i = 0; i < m_aoSubscriptionItems.Length; i++ )
                     {
@@ -303,7 +311,9 @@ namespace MelmeVia
                         else
                             aoNewItems[i-iDeleted] = m_aoSubscriptionItems[i];
                     }
-                    // Removing the only item leaves an empty array rather than null.
+                    // Only the items kept stay, so an id not in the list removes nothing. Removing the
+                    // only item leaves an empty array rather than null.
+                    Array.Resize(ref aoNewItems, m_aoSubscriptionItems.Length - iDeleted);
                     m_aoSubscriptionItems = aoNewItems;
                 }
             }

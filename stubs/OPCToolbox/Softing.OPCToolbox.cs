@@ -1,8 +1,9 @@
 // Stand-in for the OPC client toolbox (namespaces Softing.OPCToolbox and Softing.OPCToolbox.Client),
 // which no package registry serves. It holds only the types and members that OpcClient.cs,
 // MonitorModify.cs and MainForm.cs call. Every request completes at once, whatever the execution
-// type. It also stands in for the OPC server: one item store per process (DaServer), keyed by item
-// id and shared by all sessions.
+// type; an asynchronous GetStatus or Read answers through its completion event alone and leaves its
+// out values null. It also stands in for the OPC server: one item store per process (DaServer),
+// keyed by item id and shared by all sessions.
 using System;
 using System.Collections.Generic;
 
@@ -167,7 +168,14 @@ namespace Softing.OPCToolbox.Client
             serverStatus.StatusInfo = "";
             if (GetStatusCompleted != null)
                 GetStatusCompleted(this, executionOptions == null ? 0 : executionOptions.ExecutionContext, serverStatus, ResultCode.S_OK);
+            if (IsAsynchronous(executionOptions))
+                serverStatus = null;
             return ResultCode.S_OK;
+        }
+
+        internal static bool IsAsynchronous(ExecutionOptions executionOptions)
+        {
+            return executionOptions != null && executionOptions.ExecutionType == EnumExecutionType.ASYNCHRONOUS;
         }
 
         /// <summary>
@@ -225,6 +233,8 @@ namespace Softing.OPCToolbox.Client
             results = null;
             if (m_session.CurrentState != EnumObjectState.CONNECTED || CurrentState != EnumObjectState.CONNECTED)
                 return ResultCode.E_FAIL;
+            if (DaSession.IsAsynchronous(executionOptions))
+                return ResultCode.S_OK;
             values = new ValueQT[items.Length];
             results = new int[items.Length];
             lock (DaServer.Items)

@@ -286,6 +286,15 @@ namespace MelmeVia.Tests
             oClient.ReadItems(1000, out aoValues, out alResults);
             Assert.AreEqual(new object[] { 1.0, 2.0 }, new object[] { aoValues[0].Data, aoValues[1].Data });
 
+            // An id listed twice goes altogether, and one not listed removes nothing.
+            oClient.AddItem(2, "a");
+            oClient.RemoveItem("a");
+            oClient.RemoveItem("x");
+            oClient.ReadItems(1000, out aoValues, out alResults);
+            oClient.ReadItems(1000, out aoValues, out alResults);
+            Assert.AreEqual(1, aoValues.Length);
+            Assert.AreEqual(2.0, aoValues[0].Data);
+
             oClient.RemoveAllItems();
             Assert.IsFalse(oClient.ReadItems(1000, out aoValues, out alResults));
             oClient.Disconnect();
