@@ -20,6 +20,10 @@ namespace MelmeVia
         private static OpcClient m_oOpcClient = null;
         private static MainForm m_oMainForm = null;
         bool m_MonitorEnd;
+        /// <summary>
+        /// The thread StartMonitorThread started last; a loop on any other thread ends.
+        /// </summary>
+        System.Threading.Thread m_oMonitorThread;
         public bool MonitorEnd
         {
             get { return m_MonitorEnd; }
@@ -46,38 +50,51 @@ namespace MelmeVia
             int[] plErrors = null;
 
             // m_MonitorEnd is re-checked per item, so a stop request ends a pass early, but a read
-            // already started still completes.
-            while (!m_MonitorEnd)
+            // already started still completes. A stop and a start within one sleep replace this
+            // thread, so it ends instead of polling beside the new one.
+            while (!m_MonitorEnd && System.Threading.Thread.CurrentThread == m_oMonitorThread)
             {
                 // The mutex is held across the read and all Invoke calls, so a UI thread waiting
                 // on it while this loop invokes onto it would deadlock.
                 m_mutex.WaitOne();
-                if (m_oOpcClient.ReadItems(1000, out oValues, out plErrors))
+                try
                 {
-                    if (m_oMainForm != null)
+                    if (m_oOpcClient.ReadItems(1000, out oValues, out plErrors))
                     {
-                        if (oValues != null)
+                        if (m_oMainForm != null)
                         {
-                            for (int i = 0; i < oValues.Length; i++)
+                            if (oValues != null)
                             {
-                                if (!m_MonitorEnd && m_oMainForm != null)
+                                for (int i = 0; i < oValues.Length; i++)
                                 {
-                                    if (oValues[i].Data != null)
+                                    if (!m_MonitorEnd && m_oMainForm != null)
                                     {
-                                        m_oMainForm.Invoke(m_oMainForm.m_DelegateUpdateTagValue, i, oValues[i].Data.ToString(), oValues[i].Quality.ToString());
-                                    }
-                                    else
-                                    {
-                                        // A null value still reports its quality, with an empty
-                                        // string for the value.
-                                        m_oMainForm.Invoke(m_oMainForm.m_DelegateUpdateTagValue, i, "", oValues[i].Quality.ToString());
+                                        if (oValues[i].Data != null)
+                                        {
+                                            m_oMainForm.Invoke(m_oMainForm.m_DelegateUpdateTagValue, i, oValues[i].Data.ToString(), oValues[i].Quality.ToString());
+                                        }
+                                        else
+                                        {
+                                            // A null value still reports its quality, with an empty
+                                            // string for the value.
+                                            m_oMainForm.Invoke(m_oMainForm.m_DelegateUpdateTagValue, i, "", oValues[i].Quality.ToString());
+                                        }
                                     }
                                 }
                             }
                         }
                     }
                 }
-                m_mutex.ReleaseMutex();
+                catch (InvalidOperationException)
+                {
+                    // The window was closed or disposed during the pass, so nothing is left to
+                    // show the values in.
+                    break;
+                }
+                finally
+                {
+                    m_mutex.ReleaseMutex();
+                }
 
                 // Sleeps outside the mutex so others can take it between polls; one pass takes
                 // about a second plus read time.
@@ -99,6 +116,7 @@ namespace MelmeVia
             }
             m_MonitorEnd = false;
             System.Threading.Thread t = new System.Threading.Thread(Monitor);
+            m_oMonitorThread = t;
             t.Start();
             return true;
         }
