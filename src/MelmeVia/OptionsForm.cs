@@ -801,10 +801,10 @@ namespace MelmeVia
             catch (Exception)
             {
                 // A missing file, unparsable text, or a number outside a spinner's Minimum/Maximum
-                // all land here. With the document null, OK saves nothing, and controls set before
-                // the failure keep their file values.
+                // all land here. OK then writes the settings into a new document, and controls set
+                // before the failure keep their file values.
                 m_oShowAdvancedDataSourcesCheckBox.Checked = false;
-                m_oOptionsXmlDoc = null;
+                m_oOptionsXmlDoc = new XmlDocument();
             }
 
             // Setting Checked to the value it already holds raises no CheckedChanged, so the

@@ -209,6 +209,16 @@ namespace MelmeVia.Tests
             Program.Call(m_oMainForm, "LoadDataSourceTypeFile");
             CollectionAssert.AreEqual(new object[] { "ABS IO", "ABS IO (advanced)" },
                 Program.Get<ComboBox>(m_oMainForm, "m_oSourceTypeComboBox").Items);
+
+            // Without an options file, OK writes a new one.
+            File.Delete(Path.Combine(Program.DataFolder, "EvvedexOPCOptions.xml"));
+            oOptions = new OptionsForm();
+            Program.Click(oOptions, "OptionsForm_Load");
+            Program.Get<CheckBox>(oOptions, "m_oTraceInfoCheckBox").Checked = true;
+            Program.Click(oOptions, "OKButton_Click");
+            oOptions.Dispose();
+            oFile.Load(Path.Combine(Program.DataFolder, "EvvedexOPCOptions.xml"));
+            Assert.AreEqual("True", oFile.SelectSingleNode("/EvvedexOPCOptions/Trace/TraceInfo").InnerText);
         }
     }
 }
