@@ -480,6 +480,10 @@ namespace MelmeVia
             if (this.m_oTagXmlNode.Attributes.GetNamedItem("Path") != null) {
                 this.m_oTagAddress = new ABSIOAddress(this.m_oTagXmlNode.Attributes.GetNamedItem("Path").Value);
             }
+            else {
+                // A tag without an address yet starts at the default one, bit 0 of output byte 0.
+                this.m_oTagAddress = new ABSIOAddress("");
+            }
 
             // grab data source information
             this.Text = this.m_oTagName;
@@ -507,12 +511,14 @@ namespace MelmeVia
                 catch (Exception) {
                     MessageBox.Show("Invalid area sizes, please check the Data Source configuration.", "Data Source configuration Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
             }
             else
             {
                 MessageBox.Show("Please select Data source before editing address.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 this.Close();
+                return;
             }
 
             // refresh the combos
@@ -748,7 +754,7 @@ namespace MelmeVia
             }
 
             // Select current tag positions
-            if (m_oDataMappingListView.Items.Count > (m_oTagAddress.Offset + m_oTagAddress.Size)) {
+            if (m_oDataMappingListView.Items.Count >= (m_oTagAddress.Offset + m_oTagAddress.Size)) {
                 for (int position = this.m_oTagAddress.Offset; position < (this.m_oTagAddress.Offset + this.m_oTagAddress.Size); position++) {
                     this.m_oDataMappingListView.Items[position].Selected = true;
                 }
@@ -823,7 +829,7 @@ namespace MelmeVia
                 this.AddCurrentTagToDataMappingListView();
                 
                 this.m_oDataMappingListView.SelectedItems.Clear();
-                if (m_oDataMappingListView.Items.Count > (m_oTagAddress.Offset + m_oTagAddress.Size)) {
+                if (m_oDataMappingListView.Items.Count >= (m_oTagAddress.Offset + m_oTagAddress.Size)) {
                     for (int position = this.m_oTagAddress.Offset; position < (this.m_oTagAddress.Offset + this.m_oTagAddress.Size); position++) {
                         this.m_oDataMappingListView.Items[position].Selected = true;
                     }

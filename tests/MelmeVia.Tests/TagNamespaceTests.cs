@@ -252,6 +252,8 @@ namespace MelmeVia.Tests
 
                 Program.Get<ComboBox>(oForm, "m_oDataTypeCombo").Text = "Byte";
                 Assert.IsTrue(oOK.Enabled);
+                // A tag that ends on the last byte has its row selected.
+                Assert.IsTrue(oMap.Items[31].Selected);
                 Program.Click(oForm, "OKButton_Click");
                 Assert.AreEqual("IB031", oForm.Text);
                 Assert.AreEqual(DialogResult.OK, oForm.DialogResult);
@@ -260,6 +262,17 @@ namespace MelmeVia.Tests
             {
                 oForm.Dispose();
             }
+
+            // A tag without an address yet opens at the default one.
+            XmlElement oNew = (XmlElement)oTemp.Clone();
+            oNew.RemoveAttribute("Path");
+            oNew.SetAttribute("Name", "New");
+            oTemp.ParentNode.AppendChild(oNew);
+            oForm = new ABSIOSelectionForm(Document, oNew);
+            oForm.Show();
+            Application.DoEvents();
+            Assert.AreEqual("Q000_0", oForm.GetPathString());
+            oForm.Dispose();
         }
 
         [Test]
