@@ -1147,11 +1147,11 @@ namespace MelmeVia
 							// The stored text always uses "." for decimals. It is turned back into
 							// the current culture's separator for editing, which is the reverse of
 							// the Replace in OkButton_Click.
-							m_oLinearRawLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oLinearRawLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oLinearScaledLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oLinearScaledLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
@@ -1168,11 +1168,11 @@ namespace MelmeVia
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oLinearRawHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oLinearRawHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oLinearScaledHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oLinearScaledHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(")", offset);
@@ -1209,11 +1209,11 @@ namespace MelmeVia
 							// Same field layout and order as the linear case.
 							offset = expression.IndexOf("(", offset) + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oSquareRootRawLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oSquareRootRawLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oSquareRootScaledLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oSquareRootScaledLowTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
@@ -1228,11 +1228,11 @@ namespace MelmeVia
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oSquareRootRawHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oSquareRootRawHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oSquareRootScaledHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oSquareRootScaledHighTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(")", offset);
@@ -1269,11 +1269,11 @@ namespace MelmeVia
 							// Only two fields here: gain, then offset, which is closed by ")".
 							offset = expression.IndexOf("(", offset) + 1;
 							endOffset = expression.IndexOf(",", offset);
-							m_oGainTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oGainTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 
 							offset = endOffset + 1;
 							endOffset = expression.IndexOf(")", offset);
-							m_oOffsetTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.CurrencyDecimalSeparator);
+							m_oOffsetTextBox.Text = expression.Substring(offset, endOffset - offset).Replace(".", cfCultureInfo.NumberFormat.NumberDecimalSeparator);
 						}
 
 						// Expression?
