@@ -1138,6 +1138,9 @@ namespace MelmeVia
                     if (tagTreeSubNode.Text == m_oOldDataSourceName)
                         tagTreeSubNode.Text = this.m_oSourceNameTextBox.Text;
                 }
+                // The tags and the tree now carry the new name, so it is the reference for the
+                // next rename, whether or not the server is told below.
+                m_oOldDataSourceName = this.m_oSourceNameTextBox.Text;
             }
 
             // Restart source in server
@@ -1156,7 +1159,6 @@ namespace MelmeVia
             { }
 
             // Writing "1" to "RestartDataSource.<name>" asks the server to restart that source.
-            // The new name becomes the reference for later renames only when the write succeeds.
             if (m_oOpcClient.IsConnected())
                 if (m_oOpcClient.WriteItem("RestartDataSource." + m_oSourceNameTextBox.Text, "1"))
                 {
@@ -1307,6 +1309,12 @@ namespace MelmeVia
                 {
                     EnableCopyMenuItems(true);
                     EnableCutMenuItems(true);
+                    EnableDeleteMenuItems(true);
+                }
+                else if (m_oConfigTree.SelectedNode.Parent != null && m_oConfigTree.SelectedNode.Parent.Text == SERVER_CONFIGURATION)
+                {
+                    EnableCopyMenuItems(false);
+                    EnableCutMenuItems(false);
                     EnableDeleteMenuItems(true);
                 }
                 else
@@ -4755,14 +4763,13 @@ namespace MelmeVia
                         result = ABS_UserSelectPath(unsafePlPathId, unsafePPxPath);
                     }
                 }
-                // An aborted selection leaves the cell unchanged.
-                if (result == ABS_StatusType.TP_ERR_ABORTED)
+                // An aborted or failed selection leaves the cell unchanged.
+                if (result != ABS_StatusType.TP_ERR_NONE)
                 {
                     m_fActionSucceeded = false;
                     return "";
                 }
-                else if (result == 0)
-                    ABS_DestroyPath(ppxPath);
+                ABS_DestroyPath(ppxPath);
                 // On success the native path object is released right away and only its id is
                 // used.
                 uint retVal = plPathId ;

@@ -155,6 +155,12 @@ namespace MelmeVia.Tests
             Assert.AreEqual(0, oWorkingFile.SelectNodes("//Tag[@DataSource='Press']").Count);
             Assert.AreEqual("Stamp", Tree.Nodes[0].Nodes[0].Text);
             Assert.IsFalse(Apply.Enabled);
+
+            // Renamed again while still not connected, the tags and the tree follow once more.
+            Program.Get<TextBox>(m_oMainForm, "m_oSourceNameTextBox").Text = "Forge";
+            Program.Click(m_oMainForm, "ApplyDataSourceButton_Click");
+            Assert.AreEqual(2, WorkingFile().SelectNodes("//Tag[@DataSource='Forge']").Count);
+            Assert.AreEqual("Forge", Tree.Nodes[0].Nodes[0].Text);
         }
 
         [Test]
