@@ -1190,9 +1190,9 @@ namespace CustomListView
         /// </summary>
         private ListViewEditControl GetEditControl(int col)
         {
-            foreach (Control c in this.Controls)
-                if (((ListViewEditControl)c).col == col)
-                    return (ListViewEditControl)c;
+            foreach (ListViewEditControl c in this.Controls)
+                if (c.col == col)
+                    return c;
             return null;
         }
 
