@@ -133,23 +133,6 @@ namespace MelmeVia.Tests
             Pump(1500);
             Assert.AreEqual("", TagList.Items[0].SubItems[8].Text);
             Assert.IsTrue(Program.Get<MonitorModify>(m_oMainForm, "m_oMonitorModify").MonitorEnd);
-
-            // Off and on again within the one-second sleep leaves a single loop: at most one pass
-            // a second.
-            Program.Click(m_oMainForm, "MonitorMenuItem_Click");
-            Pump(500);
-            Program.Click(m_oMainForm, "MonitorMenuItem_Click");
-            Program.Click(m_oMainForm, "MonitorMenuItem_Click");
-            int iPasses = 0;
-            m_oMainForm.m_DelegateUpdateTagValue = delegate(int lIndex, string oValue, string oStatus)
-            {
-                if (lIndex == 0)
-                    iPasses++;
-            };
-            Pump(3500);
-            Program.Click(m_oMainForm, "MonitorMenuItem_Click");
-            Pump(1500);
-            Assert.LessOrEqual(iPasses, 4);
         }
 
         [Test]

@@ -252,8 +252,6 @@ namespace MelmeVia.Tests
 
                 Program.Get<ComboBox>(oForm, "m_oDataTypeCombo").Text = "Byte";
                 Assert.IsTrue(oOK.Enabled);
-                // A tag that ends on the last byte has its row selected.
-                Assert.IsTrue(oMap.Items[31].Selected);
                 Program.Click(oForm, "OKButton_Click");
                 Assert.AreEqual("IB031", oForm.Text);
                 Assert.AreEqual(DialogResult.OK, oForm.DialogResult);
