@@ -40,6 +40,7 @@ namespace CustomListView
             public const int SB_BOTH              = 3;
 
             public const int WM_SIZE              = 0x0005;
+            public const int WM_ERASEBKGND        = 0x0014;
             public const int WM_HSCROLL           = 0x0114;
             public const int WM_VSCROLL           = 0x0115;
             public const int WM_MOUSEWHEEL        = 0x020A;
@@ -673,7 +674,7 @@ namespace CustomListView
             {
                 // set top according to calling convention of
                 // LVM_GETSUBITEMRECT
-                r.top = (int) subItemIndex + 1; 
+                r.top = subItemIndex + 1; 
                 r.left = Win32.LVIR_BOUNDS;
 
                 try
@@ -1262,9 +1263,9 @@ namespace CustomListView
 
         protected override void OnNotifyMessage(Message m)
         {
-            // This compares the message number with the cell-height constant and passes every
-            // other message on to the base class.
-            if (m.Msg != HACK_CELL_HEIGHT)
+            // Background erase messages are not passed on, which keeps the list from flickering
+            // under its editors.
+            if (m.Msg != Win32.WM_ERASEBKGND)
                 base.OnNotifyMessage(m);
         }
 
