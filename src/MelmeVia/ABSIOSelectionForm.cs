@@ -522,7 +522,7 @@ namespace MelmeVia
             }
 
             // refresh the combos
-            if (this.m_oTagAddress.Area == 'I') {
+            if (this.m_oTagAddress.Area == ABSIOAddress.AREA_IN) {
                 this.m_oAreaCombo.Text = Resources.DataAreaFromNetwork;
             } 
             else {
@@ -530,19 +530,19 @@ namespace MelmeVia
             }
 
             switch (m_oTagAddress.DataType) {
-                case ' ': 
+                case ABSIOAddress.DATA_TYPE_BOOL:
                     this.m_oDataTypeCombo.Text = Resources.DataType_BOOL;
                     break;
-                case 'B': 
+                case ABSIOAddress.DATA_TYPE_UI1:
                     this.m_oDataTypeCombo.Text = Resources.DataType_UI1;
                     break;
-                case 'W': 
+                case ABSIOAddress.DATA_TYPE_UI2:
                     this.m_oDataTypeCombo.Text = Resources.DataType_UI2;
                     break;
-                case 'D':
+                case ABSIOAddress.DATA_TYPE_UI4:
                     this.m_oDataTypeCombo.Text = Resources.DataType_UI4;
                     break;
-                case 'F':
+                case ABSIOAddress.DATA_TYPE_R4:
                     this.m_oDataTypeCombo.Text = Resources.DataType_R4;
                     break;
             }
@@ -605,10 +605,10 @@ namespace MelmeVia
             if (this.m_fUpdatingForm == false) {
                 // Area
                 if (this.m_oAreaCombo.Text == Resources.DataAreaFromNetwork) {
-                    this.m_oTagAddress.Area = 'I';
+                    this.m_oTagAddress.Area = ABSIOAddress.AREA_IN;
                 }
                 else {
-                    this.m_oTagAddress.Area = 'Q';
+                    this.m_oTagAddress.Area = ABSIOAddress.AREA_OUT;
                 }
 
                 // RefreshForm clears every row, so the current tag must be added again afterwards.
@@ -700,7 +700,7 @@ namespace MelmeVia
 
             int lTotalSize = 0;
             // Clear the mapping list and re-fill it
-            if (this.m_oTagAddress.Area == 'I') {
+            if (this.m_oTagAddress.Area == ABSIOAddress.AREA_IN) {
                 lTotalSize = this.m_lDataFromNetworkSize;
             }
             else {
@@ -805,23 +805,23 @@ namespace MelmeVia
                 RemoveCurrentTagFromDataListView();
 
                 if (m_oDataTypeCombo.Text == Resources.DataType_BOOL) {
-                    this.m_oTagAddress.DataType = ' ';
+                    this.m_oTagAddress.DataType = ABSIOAddress.DATA_TYPE_BOOL;
                     this.m_oBitOffsetCombo.Enabled = true;
-                    this.m_oBitOffsetCombo.Text = this.m_oBitOffsetCombo.Text = this.m_oTagAddress.BitOffset.ToString();
+                    this.m_oBitOffsetCombo.Text = this.m_oTagAddress.BitOffset.ToString();
                 } else if (m_oDataTypeCombo.Text == Resources.DataType_UI1) {
-                    this.m_oTagAddress.DataType = 'B';
+                    this.m_oTagAddress.DataType = ABSIOAddress.DATA_TYPE_UI1;
                     this.m_oBitOffsetCombo.Enabled = false;
                     this.m_oBitOffsetCombo.Text = "0";
                 } else if (m_oDataTypeCombo.Text == Resources.DataType_UI2) {
-                    this.m_oTagAddress.DataType = 'W';
+                    this.m_oTagAddress.DataType = ABSIOAddress.DATA_TYPE_UI2;
                     this.m_oBitOffsetCombo.Enabled = false;
                     this.m_oBitOffsetCombo.Text = "0";
                 } else if (m_oDataTypeCombo.Text == Resources.DataType_UI4) {
-                    this.m_oTagAddress.DataType = 'D';
+                    this.m_oTagAddress.DataType = ABSIOAddress.DATA_TYPE_UI4;
                     this.m_oBitOffsetCombo.Enabled = false;
                     this.m_oBitOffsetCombo.Text = "0";
                 } else {
-                    this.m_oTagAddress.DataType = 'F';
+                    this.m_oTagAddress.DataType = ABSIOAddress.DATA_TYPE_R4;
                     this.m_oBitOffsetCombo.Enabled = false;
                     this.m_oBitOffsetCombo.Text = "0";
                 }

@@ -235,8 +235,7 @@ namespace MelmeVia
         private const int SW_SHOWNOACTIVATE = 4;
         private const int SW_SHOWNORMAL = 1;
         /// <summary>
-        /// Upper bound in bytes for an address range in ABSDataAddressValid. The single-offset
-        /// checks use 2048 directly.
+        /// Upper bound in bytes for an address range in ABSDataAddressValid.
         /// </summary>
         private const int MAX_ABS_DATA_SIZE = 2048;
 
@@ -416,12 +415,12 @@ namespace MelmeVia
                 // ABS IO
                 oAddress = oAddress.ToUpper();
                 // The text is upper-cased first, so "qb100" and "QB100" are treated alike.
-                if (!((oAddress[0] == 'Q') || (oAddress[0] == 'I')))
+                if (!((oAddress[0] == ABSIOAddress.AREA_OUT) || (oAddress[0] == ABSIOAddress.AREA_IN)))
                     return false;
                 // Byte address: a single offset may be at most 2047, so "QB2047" passes and
                 // "QB2048" fails. With a count, offset + count must be at most 2048, so "QB2040_8"
                 // passes and "QB2040_9" fails. The BSTR test keeps "QBSTR..." out of this branch.
-                if ((oAddress[1] == 'B') && !oAddress.Substring(1).StartsWith(DATA_TYPE_BSTR))
+                if ((oAddress[1] == ABSIOAddress.DATA_TYPE_UI1) && !oAddress.Substring(1).StartsWith(DATA_TYPE_BSTR))
                 {
                     if (oAddress.IndexOf('_') > -1)
                     {
@@ -430,13 +429,13 @@ namespace MelmeVia
                             > MAX_ABS_DATA_SIZE)
                             return false;
                     }
-                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (2048 - 1))
+                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (MAX_ABS_DATA_SIZE - 1))
                         return false;
                     return true;
                 }
                 // Word address, where each element takes 2 bytes. "QW2040_4" gives 2040 + 8 = 2048
                 // and passes. A single word may start at 2046 at the latest.
-                if (oAddress[1] == 'W')
+                if (oAddress[1] == ABSIOAddress.DATA_TYPE_UI2)
                 {
                     if (oAddress.IndexOf('_') > -1)
                     {
@@ -445,13 +444,13 @@ namespace MelmeVia
                             > MAX_ABS_DATA_SIZE)
                             return false;
                     }
-                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (2048 - 2))
+                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (MAX_ABS_DATA_SIZE - 2))
                         return false;
                     return true;
                 }
                 // Double word, where each element takes 4 bytes. "ID2000_12" gives 2000 + 48 =
                 // 2048 and passes. A single value may start at 2044 at the latest.
-                if (oAddress[1] == 'D')
+                if (oAddress[1] == ABSIOAddress.DATA_TYPE_UI4)
                 {
                     if (oAddress.IndexOf('_') > -1)
                     {
@@ -460,12 +459,12 @@ namespace MelmeVia
                             > MAX_ABS_DATA_SIZE)
                             return false;
                     }
-                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (2048 - 4))
+                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (MAX_ABS_DATA_SIZE - 4))
                         return false;
                     return true;
                 }
                 // Float uses the same 4-byte rule as D.
-                if (oAddress[1] == 'F')
+                if (oAddress[1] == ABSIOAddress.DATA_TYPE_R4)
                 {
                     if (oAddress.IndexOf('_') > -1)
                     {
@@ -474,7 +473,7 @@ namespace MelmeVia
                             > MAX_ABS_DATA_SIZE)
                             return false;
                     }
-                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (2048 - 4))
+                    else if ((Convert.ToInt32(oAddress.Substring(2))) > (MAX_ABS_DATA_SIZE - 4))
                         return false;
                     return true;
                 }
@@ -492,7 +491,7 @@ namespace MelmeVia
                     // Bit address: the offset is at most 2047 and the bit is 0 to 7, so "QX100_7"
                     // passes and "QX100_8" fails. A missing "_bit" part makes it invalid.
                     String[] oaAddress = oAddress.Substring(2).Split('_');
-                    if ((Convert.ToInt32(oaAddress[0]) > (2048 - 1)) || (Convert.ToInt32(oaAddress[1]) > 7))
+                    if ((Convert.ToInt32(oaAddress[0]) > (MAX_ABS_DATA_SIZE - 1)) || (Convert.ToInt32(oaAddress[1]) > 7))
                         return false;
                 }
             }
@@ -1807,7 +1806,7 @@ namespace MelmeVia
             // Get data source area size
             try
             {
-                if (oBaseABSIOAddress.Area == 'Q')
+                if (oBaseABSIOAddress.Area == ABSIOAddress.AREA_OUT)
                     iMaxAdress = Convert.ToInt32(GetDataSourceAttribute(oDataSource, ABS_DATASOURCE_TO_NETWORK_SIZE));
                 else
                     iMaxAdress = Convert.ToInt32(GetDataSourceAttribute(oDataSource, ABS_DATASOURCE_FROM_NETWORK_SIZE));
@@ -2456,7 +2455,7 @@ namespace MelmeVia
 
                                             // Access rights
                                             StringCollection oAccessRights = new StringCollection();
-                                            if ((oNewListViewItem.SubItems[TAG_PATH_COLUMNE_NO].Text.Length > 0) && (oNewListViewItem.SubItems[TAG_PATH_COLUMNE_NO].Text.ToUpper()[0] == 'I'))
+                                            if ((oNewListViewItem.SubItems[TAG_PATH_COLUMNE_NO].Text.Length > 0) && (oNewListViewItem.SubItems[TAG_PATH_COLUMNE_NO].Text.ToUpper()[0] == ABSIOAddress.AREA_IN))
                                             {
                                                 oNewListViewItem.SubItems.Add(READ_ONLY);
                                                 oAccessRights.AddRange(aoAccessRightsReadOnly);
@@ -3097,14 +3096,14 @@ namespace MelmeVia
                     if (ABSDataAddressValid(ca.Text))
                     {
                         m_oSelectedXmlNode.Attributes.GetNamedItem(TAG_PATH).Value = ca.Text;
-                        if ((ca.Text.Length > 0) && (ca.Text.ToUpper()[0] == 'I'))
+                        if ((ca.Text.Length > 0) && (ca.Text.ToUpper()[0] == ABSIOAddress.AREA_IN))
                         {
-                            m_oSelectedXmlNode.Attributes.GetNamedItem(TAG_ACCESS_RIGHTS).Value = "R";
+                            m_oSelectedXmlNode.Attributes.GetNamedItem(TAG_ACCESS_RIGHTS).Value = READ_ONLY;
                             this.m_oTagList.AddComboBoxCell(
                                 m_oTagList.SelectedIndices[0],
                                 TAG_ACCESS_RIGHTS_COLUMNE_NO,
                                 aoAccessRightsReadOnly);
-                            this.m_oTagList.SelectedItems[0].SubItems[TAG_ACCESS_RIGHTS_COLUMNE_NO].Text = "R";
+                            this.m_oTagList.SelectedItems[0].SubItems[TAG_ACCESS_RIGHTS_COLUMNE_NO].Text = READ_ONLY;
                         }
                         else
                         {
