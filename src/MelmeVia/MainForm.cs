@@ -681,10 +681,10 @@ namespace MelmeVia
                     oTagGroupXmlNode = ((XmlNode)m_oConfigTree.SelectedNode.Tag).AppendChild(oNewTagGroupXmlElement);
                     m_oConfigXmlDoc.Save(this.m_oConfigXmlFileName);
                     this.m_fConfigChanged = true;
-                    var newTagGroup = MelmeVia.Properties.Resources.NewTagGroupDefaultName + " " + iTagGroupNumber;
+                    string oNewTagGroupName = MelmeVia.Properties.Resources.NewTagGroupDefaultName + " " + iTagGroupNumber;
                     m_oConfigTree.SelectedNode = m_oConfigTree.SelectedNode.Nodes.Add(
-                        newTagGroup,
-                        newTagGroup
+                        oNewTagGroupName,
+                        oNewTagGroupName
                         );
                     m_oConfigTree.SelectedNode.Tag = oTagGroupXmlNode;
                 }
@@ -1587,7 +1587,7 @@ namespace MelmeVia
         {
             // Requires at least one selected row. After the refresh the selection stays at the
             // same index, or moves to the last row when the list got shorter.
-            int oIndex = m_oTagList.SelectedItems[0].Index;
+            int iIndex = m_oTagList.SelectedItems[0].Index;
             foreach (ListViewItem oSelectedItem in m_oTagList.SelectedItems)
             {
                 ((XmlNode)oSelectedItem.Tag).ParentNode.RemoveChild(((XmlNode)oSelectedItem.Tag));
@@ -1597,15 +1597,15 @@ namespace MelmeVia
             RefreshForm(false, true);
             if (m_oTagList.Items.Count > 0)
             {
-                if (oIndex >= m_oTagList.Items.Count)
+                if (iIndex >= m_oTagList.Items.Count)
                 {
                     m_oTagList.Items[m_oTagList.Items.Count - 1].Selected = true;
                     m_oTagList.Items[m_oTagList.Items.Count - 1].Focused = true;
                 }
                 else
                 {
-                    m_oTagList.Items[oIndex].Selected = true;
-                    m_oTagList.Items[oIndex].Focused = true;
+                    m_oTagList.Items[iIndex].Selected = true;
+                    m_oTagList.Items[iIndex].Focused = true;
                 }
             }
             else
@@ -1890,7 +1890,7 @@ namespace MelmeVia
                     oTags = oStreamReader.ReadToEnd();
                     // Import uses ';', the separator Export writes, and adds tags with their
                     // groups under the namespace root.
-                    char cSeparator = (char)';';
+                    char cSeparator = ';';
                     AddTags(m_oConfigTree.Nodes[1], false, oTags, cSeparator);
                     oStreamReader.Close();
                     RefreshForm(false, true);
@@ -2804,10 +2804,9 @@ namespace MelmeVia
                                     else
                                     {
                                         // If no value exist use default
-                                        string oDefaultValue = oNavigator.Value;
                                         // The element's text is the default used when the source
                                         // has no value yet.
-                                        this.oSourceParameterList.Items[lInsertRow].SubItems.Add(oDefaultValue);
+                                        this.oSourceParameterList.Items[lInsertRow].SubItems.Add(oNavigator.Value);
                                     }
                                     lInsertRow++;
                                 }
@@ -2843,7 +2842,7 @@ namespace MelmeVia
         /// </summary>
         private void RestartServer()
         {
-            bool oConnect = false;
+            bool fConnect = false;
             try
             {
                 // Refresh info about service
@@ -2856,7 +2855,7 @@ namespace MelmeVia
 
                     if (m_oOpcClient.IsConnected())
                     {
-                        oConnect = true; // Server was running and client connected, so we need to reconnect later
+                        fConnect = true; // Server was running and client connected, so we need to reconnect later
                         m_oOpcClient.Disconnect();
                     }
 
@@ -2883,7 +2882,7 @@ namespace MelmeVia
                         m_oEvvedexOPCService.Refresh();
                     }
 
-                    if (oConnect)
+                    if (fConnect)
                         m_oOpcClient.Connect(); // Reconnect if server was connected
 
                     // Restore wait cursor
@@ -2976,7 +2975,6 @@ namespace MelmeVia
         /// </summary>
         private void StatusUpdateTimer_Tick(object sender, EventArgs e)
         {
-            Assembly _oAssembly = Assembly.GetExecutingAssembly();
             string oStatusString = m_oOpcClient.GetConnectionState();
             SetServerStatusLabel(oStatusString);
             if (m_oMonitorToolStripButton.Checked || m_oMonitorMenuItem.Checked)
@@ -3246,7 +3244,7 @@ namespace MelmeVia
 
         private void WriteValueMenuItem_Click(object sender, EventArgs e)
         {
-            string sTmp;
+            string oValueString;
             WriteValueForm oWriteValueForm = new WriteValueForm();
             oWriteValueForm.ShowDialog();
             if (oWriteValueForm.DialogResult == DialogResult.OK)
@@ -3260,11 +3258,11 @@ namespace MelmeVia
                     {
                         // A "0x" prefix is read as hex and sent as decimal text, so "0x1F" is sent
                         // as "31". Other text is sent as typed.
-                        sTmp = Convert.ToUInt64(oWriteValueForm.oValueEdit.Text.Substring(2), 16).ToString();
+                        oValueString = Convert.ToUInt64(oWriteValueForm.oValueEdit.Text.Substring(2), 16).ToString();
                     }
                     else
                     {
-                        sTmp = oWriteValueForm.oValueEdit.Text;
+                        oValueString = oWriteValueForm.oValueEdit.Text;
                     }
                     //end hexadecimal
 
@@ -3274,9 +3272,9 @@ namespace MelmeVia
                         // name alone. With no tree node selected the path is null and nothing is
                         // written.
                         if (m_oSelectedTagGroupPath == "")
-                            m_oOpcClient.WriteItem(m_oTagList.SelectedItems[0].Text,sTmp);
+                            m_oOpcClient.WriteItem(m_oTagList.SelectedItems[0].Text,oValueString);
                         else
-                            m_oOpcClient.WriteItem(m_oSelectedTagGroupPath + '.' + m_oTagList.SelectedItems[0].Text,sTmp);
+                            m_oOpcClient.WriteItem(m_oSelectedTagGroupPath + '.' + m_oTagList.SelectedItems[0].Text,oValueString);
                     }
                 }
                 catch (Exception oException)
@@ -4771,9 +4769,8 @@ namespace MelmeVia
                 ABS_DestroyPath(ppxPath);
                 // On success the native path object is released right away and only its id is
                 // used.
-                uint retVal = plPathId ;
                 m_fActionSucceeded = true;
-                return retVal.ToString();
+                return plPathId.ToString();
             }
         }
         #endregion
