@@ -52,7 +52,8 @@ namespace MelmeVia
         private System.Windows.Forms.Label label10;
 
         /// <summary>
-        /// Null when the options file could not be read; OK then writes nothing.
+        /// Null until Load runs. When the options file could not be read, Load starts a new
+        /// document, which OK fills and writes.
         /// </summary>
         private XmlDocument m_oOptionsXmlDoc;
         private string m_oOptionsXmlFileName;
